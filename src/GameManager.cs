@@ -325,9 +325,9 @@ public class GameManager : MonoBehaviour {
 	{
 		if (introMode) 
 		{
-			// At stage 1 only plot 0 is an accepted destination; other plots replay clip 7 and the
-			// van is not sent.
-			if (introStage == 1 && which != 0)
+			// Until the first van is sent only plot 0 is an accepted destination; other plots replay
+			// clip 7 and the van is not sent.
+			if (introStage <= 2 && which != 0)
 			{
 				Debug.Log ("GM: setVanDestination intro [7]");
 				AM.playVoice(null, 7, null, 5);
