@@ -8,7 +8,7 @@ using VRStandardAssets.Utils;
 
 public static class Player
 {
-	public const float FrameTime = 0.125f;
+	public const float FrameTime = 0.1f;
 
 	public static void Start()
 	{
