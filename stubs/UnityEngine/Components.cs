@@ -77,7 +77,6 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		public AnimationClip clip;
-		public string name;
 		public float time;
 	}
 
@@ -90,7 +89,7 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return states[name]; } }
 		public bool isPlaying { get { return playing != null; } }
-		public void AddClip(AnimationClip c, string newName) { states[newName] = new AnimationState { clip = c, name = newName }; }
+		public void AddClip(AnimationClip c, string newName) { states[newName] = new AnimationState { clip = c }; }
 		public AnimationClip GetClip(string n) { return states.ContainsKey(n) ? states[n].clip : null; }
 
 		public bool Play()
