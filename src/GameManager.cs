@@ -123,12 +123,13 @@ public class GameManager : MonoBehaviour {
 	public void Skip()
 	{
 		// Jumps past the intro clips 0..4 so the next AudioComplete lands on clip 6 and stops the
-		// chained playback.
+		// chained playback; during the opening wait no voice plays yet, so it is called here.
 		if (audioIndex < 5) 
 		{
 			audioIndex = 5;
 			stageIndex = 2;
-			AM.Skip();
+			if (waiting) AudioComplete();
+			else AM.Skip();
 		}
 	}
 	

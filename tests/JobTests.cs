@@ -29,10 +29,13 @@ public class JobTests : Session
 		}
 	}
 
-	[Fact]
-	public void SpaceSkipsTheIntroToClip6()
+	[Theory]
+	[InlineData(3f)]
+	[InlineData(0.5f)]
+	public void SpaceSkipsTheIntroToClip6(float wait)
 	{
-		SkipIntro();
+		Player.Wait(wait);
+		Player.Key(KeyCode.Space);
 		Assert.Equal("voice6", Voice());
 	}
 
