@@ -116,7 +116,7 @@ public class Plot : MonoBehaviour
         // The fifth character of the object name, minus 'A', gives the plot index; a fifth
         // character 'B' gives 1. Names shorter than five characters throw here. The index offsets
         // the voice clips chosen in Update and PaperWorkClicked.
-        plotID = name.ToCharArray()[4] - 65;
+        plotID = name[4] - 'A';
 
         paperWork = transform.FindChild("PaperWork").gameObject;
         paperWork.SetActive(false);

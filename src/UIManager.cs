@@ -66,7 +66,7 @@ public class UIManager : MonoBehaviour {
 		// Truncates to whole seconds; 125.7 gives "02:05". Minutes past 99 show three digits.
 		int val = (int)value;
 		int minutes =  val/ 60;
-		time.text = minutes.ToString("00") + ":" + ((int)(val%60)).ToString("00");
+		time.text = minutes.ToString("00") + ":" + (val%60).ToString("00");
 	}
 	
 	public void setCost(float value)
