@@ -146,13 +146,13 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 	
-	private Van createVan(parkingSpace parkingSpace, Plot.Task plotState)
+	private Van createVan(parkingSpace parkingSpace, Plot.Task task)
 	{
 		GameObject van = Instantiate(van_prefab) as GameObject;
 		van.transform.position = parkingSpace.transform.position;
 		van.transform.rotation = parkingSpace.transform.rotation;
 		Van script = van.GetComponent<Van>();
-		script.Task = plotState;
+		script.Task = task;
 		script.setDestination(parkingSpace);
 		return script;
 	}
