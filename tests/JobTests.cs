@@ -34,8 +34,7 @@ public class JobTests : Session
 	[InlineData(0.5f)]
 	public void SpaceSkipsTheIntroToClip6(float wait)
 	{
-		Player.Wait(wait);
-		Player.Key(KeyCode.Space);
+		SkipIntro(wait);
 		Assert.Equal("voice6", Voice());
 	}
 

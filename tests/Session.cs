@@ -72,9 +72,9 @@ public abstract class Session : IDisposable
 
 	protected static void SignOff(string plot) { Gaze(Find(plot + "/UI/PaperWork").position); }
 
-	protected static void SkipIntro()
+	protected static void SkipIntro(float wait = 3)
 	{
-		Player.Wait(3);
+		Player.Wait(wait);
 		Player.Key(KeyCode.Space);
 	}
 }
